@@ -1,0 +1,163 @@
+// Super Grav host: the `screen` command. The host plays Unity's part (it builds the scenes in code and runs the
+// frames); nothing is drawn, so this prints, as plain text, what would be on screen after the last frame: the
+// scene, the IMGUI buttons and labels (focused one marked), the visible PixelText labels, the digits the score and
+// time OSDs show, and in a level the game state and each playing ship.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+
+namespace SuperGrav.Host
+{
+	public static class ScreenDump
+	{
+		public static string Text()
+		{
+			StringBuilder sb = new StringBuilder();
+			sb.Append("== ").Append(EngineLoop.currentSceneName).Append(" (frame ").Append(Time.frameCount).Append(") ==\n");
+
+			foreach (GUI.Entry entry in GUI.entries)
+			{
+				bool focused = !string.IsNullOrEmpty(entry.controlName) && entry.controlName == GUI.focusedControl;
+				string shown = entry.kind == "Button" ? "[" + OneLine(entry.text) + "]" : "\"" + OneLine(entry.text) + "\"";
+				sb.Append(focused ? "> " : "  ").Append(shown).Append("  @ ").Append(Rect(entry.rect)).Append('\n');
+			}
+
+			foreach (PixelText pt in EngineLoop.FindAll<PixelText>())
+			{
+				if (Visible(pt) && !string.IsNullOrEmpty(pt.text))
+				{
+					sb.Append("  text ").Append(pt.gameObject.name).Append(": ").Append(OneLine(pt.text)).Append('\n');
+				}
+			}
+
+			foreach (ScoreOSD score in EngineLoop.FindAll<ScoreOSD>())
+			{
+				string digits = Visible(score) ? ScoreDigits(score) : "";
+				if (digits.Length > 0)
+				{
+					sb.Append("  score ").Append(score.gameObject.name).Append(": ").Append(digits).Append('\n');
+				}
+			}
+			foreach (TimeOSD time in EngineLoop.FindAll<TimeOSD>())
+			{
+				string shown = Visible(time) ? TimeDigits(time) : "";
+				if (shown.Length > 0)
+				{
+					sb.Append("  time ").Append(time.gameObject.name).Append(": ").Append(shown).Append('\n');
+				}
+			}
+
+			foreach (GameEngine engine in EngineLoop.FindAll<GameEngine>())
+			{
+				Level(sb, engine);
+			}
+			return sb.ToString();
+		}
+
+		static void Level(StringBuilder sb, GameEngine engine)
+		{
+			GameSetup setup = engine.gameSetup;
+			sb.Append("  level ").Append(setup.gameMode).Append(' ').Append(setup.levelSet).Append(' ').Append(setup.levelIndex + 1)
+				.Append(", state ").Append(engine.gameState).Append(", frame ").Append(engine.frame);
+			if (engine.paused) sb.Append(", PAUSED");
+			if (setup.gameMode == GameMode.Race) sb.Append(", race time ").Append(engine.raceTime);
+			sb.Append('\n');
+
+			if (engine.shipManager != null && engine.shipManager.shipArray != null)
+			{
+				foreach (Ship ship in engine.shipManager.shipArray)
+				{
+					Player player = GameData.players[(int)ship.playerIndex];
+					if (!player.playing) continue;
+					sb.Append("  ship P").Append((int)ship.playerIndex + 1).Append(' ').Append(player.gamerTag)
+						.Append(": at ").Append(ship.x).Append(',').Append(ship.y).Append(" angle ").Append(ship.angle)
+						.Append(", lives ").Append(ship.lives).Append(", score ").Append(player.levelScore);
+					if (!ship.alive) sb.Append(", dead");
+					else if (ship.exploding != 0) sb.Append(", exploding");
+					else if (ship.landed) sb.Append(", landed");
+					if (setup.gameMode == GameMode.Race) sb.Append(", lap ").Append(ship.lap).Append(" gate ").Append(ship.gateIndex);
+					if (player.gameResult != GameResult.NotYetSet) sb.Append(", result ").Append(player.gameResult);
+					sb.Append('\n');
+				}
+			}
+
+			// The sprites the in-game OSDs show (results, buttons, lives, laps ...), by placeholder name.
+			List<string> shown = new List<string>();
+			foreach (MonoBehaviour osd in OSDs())
+			{
+				foreach (SpriteRenderer sr in osd.GetComponentsInChildren<SpriteRenderer>(true))
+				{
+					if (sr.sprite != null && Visible(sr) && Meaningful(sr.sprite.name) && !shown.Contains(sr.sprite.name))
+					{
+						shown.Add(sr.sprite.name);
+					}
+				}
+			}
+			if (shown.Count > 0)
+			{
+				sb.Append("  osd: ").Append(string.Join(", ", shown)).Append('\n');
+			}
+		}
+
+		static IEnumerable<MonoBehaviour> OSDs()
+		{
+			foreach (InGameOSD osd in EngineLoop.FindAll<InGameOSD>()) yield return osd;
+			foreach (PlayerOSD osd in EngineLoop.FindAll<PlayerOSD>()) yield return osd;
+		}
+
+		static bool Meaningful(string name)
+		{
+			return !string.IsNullOrEmpty(name) && !name.StartsWith("Glyph") && !name.StartsWith("Digit") && name != "Blank";
+		}
+
+		// Active in the hierarchy: this object and every parent active.
+		public static bool Visible(Component component)
+		{
+			for (Transform t = component.transform; t != null; t = t.parent)
+			{
+				if (!t.gameObject.activeSelf) return false;
+			}
+			return true;
+		}
+
+		// The number a ScoreOSD shows: its first nine child sprites are the digits, units first.
+		static string ScoreDigits(ScoreOSD score)
+		{
+			SpriteRenderer[] srs = score.GetComponentsInChildren<SpriteRenderer>(true);
+			StringBuilder digits = new StringBuilder();
+			for (int i = System.Math.Min(8, srs.Length - 1); i >= 0; i--)
+			{
+				int digit = System.Array.IndexOf(score.spritesDigit, srs[i].sprite);
+				if (srs[i].sprite != null && digit >= 0 && Visible(srs[i])) digits.Append((char)('0' + digit));
+			}
+			return digits.ToString();
+		}
+
+		static string TimeDigits(TimeOSD time)
+		{
+			StringBuilder shown = new StringBuilder();
+			foreach (SpriteRenderer sr in new[] { time.srTime_Minute_Tens, time.srTime_Minute_Units, time.srColon, time.srTime_Seconds_Tens,
+				time.srTime_Seconds_Units, time.srPeriod, time.srTime_Split_Tenths, time.srTime_Split_Hundredths })
+			{
+				if (sr == null || sr.sprite == null) continue;
+				int digit = System.Array.IndexOf(time.spritesDigit, sr.sprite);
+				if (digit >= 0) shown.Append((char)('0' + digit));
+				else if (sr.sprite == time.spriteColon) shown.Append(':');
+				else if (sr.sprite == time.spritePeriod) shown.Append('.');
+				else if (sr.sprite == time.spriteDigitHyphen) shown.Append('-');
+			}
+			return shown.ToString();
+		}
+
+		static string OneLine(string text)
+		{
+			return text == null ? "" : text.Replace("\r", "").Replace("\n", " / ");
+		}
+
+		static string Rect(Rect r)
+		{
+			return string.Format(CultureInfo.InvariantCulture, "{0:0},{1:0} {2:0}x{3:0}", r.x, r.y, r.width, r.height);
+		}
+	}
+}

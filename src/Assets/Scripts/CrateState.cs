@@ -1,0 +1,1 @@
+public enum CrateState { AwaitingCollection, Collecting, ReturningToBase, Collected }

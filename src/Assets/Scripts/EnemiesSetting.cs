@@ -1,0 +1,1 @@
+public enum EnemiesSetting { Off, TurretsOnly, All, EnemiesSettingMax }

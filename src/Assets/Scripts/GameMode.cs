@@ -1,0 +1,1 @@
+public enum GameMode { MissionCoop, MissionVersus, Race, Dogfight, PodHunter, Max }

@@ -1,0 +1,1 @@
+public enum GameResult { NotYetSet, First, Second, Third, Fourth, JointFirst, JointSecond, JointThird }

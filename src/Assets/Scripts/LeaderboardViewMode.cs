@@ -1,0 +1,1 @@
+public enum LeaderboardViewMode { Local, Global, AroundUser, Friends }

@@ -1,0 +1,1 @@
+public enum LevelSet { Invalid = -1, Mission, Race, Dogfight, Gravitation }

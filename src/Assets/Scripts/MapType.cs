@@ -1,0 +1,1 @@
+public enum MapType { Background, Tiled }

@@ -1,0 +1,1 @@
+public enum MusicSetting { Off, MenusOnly, All, MusicSettingMax }

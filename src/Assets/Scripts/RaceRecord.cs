@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public struct RaceRecord
+{
+	public int raceTime;
+	public string gamerTag;
+	public int numPlayers;
+	public string gamerTags;
+}

@@ -1,0 +1,1 @@
+public enum ReplaySaveSetting { Off, Small, All, ReplaySaveSettingMax }
