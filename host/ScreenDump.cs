@@ -48,6 +48,10 @@ namespace SuperGrav.Host
 				}
 			}
 
+			foreach (Board board in EngineLoop.FindAll<Board>())
+			{
+				MatchFour(sb, board);
+			}
 			foreach (GameEngine engine in EngineLoop.FindAll<GameEngine>())
 			{
 				Level(sb, engine);
@@ -97,6 +101,40 @@ namespace SuperGrav.Host
 			if (shown.Count > 0)
 			{
 				sb.Append("  osd: ").Append(string.Join(", ", shown)).Append('\n');
+			}
+		}
+
+		// The match-four board as the chips sit on it (R red, Y yellow); the top line is the chip about to drop.
+		static void MatchFour(StringBuilder sb, Board board)
+		{
+			if (board.srHoleBottomLeft == null || board.srHoleBottomLeft.sprite == null || board.width <= 0 || board.height <= 0)
+			{
+				return;
+			}
+			Vector3 bottomLeft = board.srHoleBottomLeft.transform.position;
+			float cellWidth = board.srHoleBottomLeft.sprite.rect.width, cellHeight = board.srHoleBottomLeft.sprite.rect.height;
+			char[,] cells = new char[board.width, board.height + 1];
+			bool any = false;
+			foreach (GameObject chip in EngineLoop.FindAll<GameObject>())
+			{
+				char colour = chip.name.StartsWith("RedChip") ? 'R' : chip.name.StartsWith("YellowChip") ? 'Y' : '\0';
+				if (colour == '\0' || !chip.activeInHierarchy) continue;
+				int column = (int)System.Math.Round((chip.transform.position.x - bottomLeft.x) / cellWidth);
+				int row = System.Math.Min((int)System.Math.Floor((chip.transform.position.y - bottomLeft.y) / cellHeight + 0.5f), board.height);
+				if (column < 0 || column >= board.width || row < 0) continue;
+				cells[column, row] = colour;
+				any = true;
+			}
+			if (!any) return;
+			for (int row = board.height; row >= 0; row--)
+			{
+				sb.Append(row == board.height ? "   " : "  |");
+				for (int column = 0; column < board.width; column++)
+				{
+					char cell = cells[column, row];
+					sb.Append(cell != '\0' ? cell : (row == board.height ? ' ' : '.'));
+				}
+				sb.Append(row == board.height ? "\n" : "|\n");
 			}
 		}
 

@@ -79,7 +79,11 @@ namespace SuperGrav.Host
 			gui.creditsView = kit.Add<CreditsView>(kit.Root("CreditsView", false));
 			kit.Fill(gui.creditsView);
 			gui.edgeBorderSet = kit.Add<EdgeBorderSet>(kit.Root("EdgeBorderSet"));
-			kit.Fill(gui.edgeBorderSet);
+			gui.edgeBorderSet.srBorders = kit.Srs(gui.edgeBorderSet.gameObject, "Border", 4, kit.NamedSprite("RedPixel"));
+			foreach (SpriteRenderer border in gui.edgeBorderSet.srBorders)
+			{
+				border.gameObject.SetActive(false);
+			}
 
 			gui.playerSetup = new PlayerSetup[4];
 			gui.playerHandicap = new PlayerHandicap[4];
@@ -89,7 +93,7 @@ namespace SuperGrav.Host
 				gui.playerHandicap[i] = PlayerHandicapBox(kit, i);
 			}
 
-			gui.demoReplaysPrefab = kit.Prefab(() => kit.Add<DemoReplays>(kit.Root("DemoReplays")));
+			gui.demoReplaysPrefab = kit.Prefab(() => DemoFiles.Wire(kit.Add<DemoReplays>(kit.Root("DemoReplays"))));
 
 			gui.audioTitleMusic = Placeholders.Clip("TitleMusic", 180);
 			gui.audioRecordsMusic = Placeholders.Clip("RecordsMusic", 180);

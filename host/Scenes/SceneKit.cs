@@ -201,7 +201,7 @@ namespace SuperGrav.Host
 			}
 			foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
-				if (field.IsInitOnly || field.IsNotSerialized)
+				if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0)
 				{
 					continue;
 				}
@@ -225,12 +225,12 @@ namespace SuperGrav.Host
 				else if (typeof(Object).IsAssignableFrom(type) || type.IsPrimitive || type.IsEnum || type.IsGenericType)
 				{
 				}
-				else if (type.IsValueType && type.IsSerializable && type.Namespace == null)
+				else if (type.IsValueType && Serializable(type) && type.Namespace == null)
 				{
 					ApplySerializerDefaults(value, depth + 1);
 					field.SetValue(target, value); // boxed copy written back
 				}
-				else if (type.IsClass && type.IsSerializable && type.Namespace == null)
+				else if (type.IsClass && Serializable(type) && type.Namespace == null)
 				{
 					if (value == null && type.GetConstructor(Type.EmptyTypes) != null)
 					{
@@ -240,6 +240,11 @@ namespace SuperGrav.Host
 					ApplySerializerDefaults(value, depth + 1);
 				}
 			}
+		}
+
+		static bool Serializable(Type type)
+		{
+			return (type.Attributes & TypeAttributes.Serializable) != 0;
 		}
 
 		// The scene is loaded: serializer defaults for every component made, then the roots are activated in
