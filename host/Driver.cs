@@ -24,6 +24,15 @@ namespace SuperGrav.Host
 			EngineLoop.LoadFirstScene(firstScene);
 		}
 
+		// For tests: a fresh engine (EngineLoop.Reset: objects, input, time, screen, PlayerPrefs reloaded from the
+		// current SUPERGRAV_DATA folder), then Boot.
+		public static void Restart(string firstScene = "TitleScreen")
+		{
+			EngineLoop.Reset();
+			releasedSinceLastFrame = KeyCode.None;
+			Boot(firstScene);
+		}
+
 		public static void Frames(int count)
 		{
 			for (int i = 0; i < count && !EngineLoop.quitRequested; i++)

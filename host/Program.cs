@@ -12,9 +12,19 @@ namespace SuperGrav.Host
 	{
 		public static int Main(string[] args)
 		{
-			Driver.Boot();
-			Driver.Run(Lines(args.Length > 0 ? new StreamReader(args[0]) : Console.In), Console.Out, Console.Error);
-			return 0;
+			try
+			{
+				Driver.Boot();
+				Driver.Run(Lines(args.Length > 0 ? new StreamReader(args[0]) : Console.In), Console.Out, Console.Error);
+				return 0;
+			}
+			catch (Exception e)
+			{
+				// An exception out of the game's code (Unity would log it and go on; here it ends the run visibly).
+				Console.Out.Flush();
+				Console.Error.WriteLine(e);
+				return 1;
+			}
 		}
 
 		// Read lazily, so commands typed at a terminal run as they come.

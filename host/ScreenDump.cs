@@ -48,6 +48,10 @@ namespace SuperGrav.Host
 				}
 			}
 
+			if (EngineLoop.FindAll<GameEngine>().Count == 0)
+			{
+				Sprites(sb, "sprites", EngineLoop.FindAll<SpriteRenderer>());
+			}
 			foreach (Board board in EngineLoop.FindAll<Board>())
 			{
 				MatchFour(sb, board);
@@ -87,21 +91,12 @@ namespace SuperGrav.Host
 			}
 
 			// The sprites the in-game OSDs show (results, buttons, lives, laps ...), by placeholder name.
-			List<string> shown = new List<string>();
+			List<SpriteRenderer> osdSprites = new List<SpriteRenderer>();
 			foreach (MonoBehaviour osd in OSDs())
 			{
-				foreach (SpriteRenderer sr in osd.GetComponentsInChildren<SpriteRenderer>(true))
-				{
-					if (sr.sprite != null && Visible(sr) && Meaningful(sr.sprite.name) && !shown.Contains(sr.sprite.name))
-					{
-						shown.Add(sr.sprite.name);
-					}
-				}
+				osdSprites.AddRange(osd.GetComponentsInChildren<SpriteRenderer>(true));
 			}
-			if (shown.Count > 0)
-			{
-				sb.Append("  osd: ").Append(string.Join(", ", shown)).Append('\n');
-			}
+			Sprites(sb, "osd", osdSprites);
 		}
 
 		// The match-four board as the chips sit on it (R red, Y yellow); the top line is the chip about to drop.
@@ -138,6 +133,23 @@ namespace SuperGrav.Host
 			}
 		}
 
+		// The named placeholder sprites shown (a title, a map thumbnail, a button glyph, a result banner ...).
+		static void Sprites(StringBuilder sb, string label, IEnumerable<SpriteRenderer> renderers)
+		{
+			List<string> shown = new List<string>();
+			foreach (SpriteRenderer sr in renderers)
+			{
+				if (sr.sprite != null && Meaningful(sr.sprite.name) && !shown.Contains(sr.sprite.name) && Visible(sr))
+				{
+					shown.Add(sr.sprite.name);
+				}
+			}
+			if (shown.Count > 0)
+			{
+				sb.Append("  ").Append(label).Append(": ").Append(string.Join(", ", shown)).Append('\n');
+			}
+		}
+
 		static IEnumerable<MonoBehaviour> OSDs()
 		{
 			foreach (InGameOSD osd in EngineLoop.FindAll<InGameOSD>()) yield return osd;
@@ -146,7 +158,7 @@ namespace SuperGrav.Host
 
 		static bool Meaningful(string name)
 		{
-			return !string.IsNullOrEmpty(name) && !name.StartsWith("Glyph") && !name.StartsWith("Digit") && name != "Blank";
+			return !string.IsNullOrEmpty(name) && name.Length > 1 && !name.StartsWith("Glyph") && !name.StartsWith("Digit") && name != "Blank";
 		}
 
 		// Active in the hierarchy: this object and every parent active.

@@ -38,8 +38,12 @@ namespace SuperGrav.Host
 			new[] { new Vector2(24, 160), new Vector2(176, 160) },	// left of it
 		};
 
-		// Crates waiting on the island and on the floor; enemies in the upper corridor, away from the start.
-		public static readonly Vector2[] CratePositions = { new Vector2(216, IslandTop + 1), new Vector2(252, IslandTop + 1), new Vector2(288, IslandTop + 1), new Vector2(168, FloorTop + 1), new Vector2(296, FloorTop + 1), new Vector2(470, FloorTop + 1) };
+		// Crates (6x6, bottom-left) in the order they come into play, each with the base it goes to: the first on
+		// the floor just right of the one-player start pad (pad 2), the next ones on the island and the floor.
+		public static readonly Vector2[] CratePositions = { new Vector2(150, FloorTop + 1), new Vector2(216, IslandTop + 1), new Vector2(252, IslandTop + 1), new Vector2(288, IslandTop + 1), new Vector2(296, FloorTop + 1), new Vector2(470, FloorTop + 1) };
+		public static readonly int[] CrateBases = { 1, 0, 2, 3, 1, 0 };
+
+		// Enemies in the upper corridor, away from the start.
 		public static readonly Vector2[] EnemyPositions = { new Vector2(440, 296), new Vector2(120, 250), new Vector2(400, 240) };
 		public static readonly Vector2[] PodPositions = { new Vector2(140, 90), new Vector2(420, 100), new Vector2(60, 240), new Vector2(256, 240) };
 

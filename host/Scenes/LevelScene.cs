@@ -2,7 +2,7 @@
 // Gravitation1-18) and TitleDemo, built in code as a Unity level scene would hold it (FLOWS 1.5) on the one
 // placeholder layout (CaveLayout): GameEngine with its prefabs (audio, cameras, weapons, replay, in-game OSD),
 // ShipManager with four Ships, the Map (TileMap, bases, gates, race start points), and the enemy, crate and pod
-// managers with their children. Art and sound are blank placeholders except the pixels read for collision.
+// managers with their children, and the mission controls overlay. Art and sound are blank placeholders except the pixels read for collision.
 using UnityEngine;
 
 namespace SuperGrav.Host
@@ -19,6 +19,7 @@ namespace SuperGrav.Host
 			BuildEnemies(kit);
 			BuildCrates(kit);
 			BuildPods(kit);
+			BuildHelpText(kit);
 
 			GameObject engineObject = kit.Root("GameEngine");
 			GameEngine engine = kit.Add<GameEngine>(engineObject);
@@ -147,9 +148,23 @@ namespace SuperGrav.Host
 				kit.Add<SpriteRenderer>(crateObject).sprite = kit.NamedSprite("Crate");
 				Crate crate = kit.Add<Crate>(crateObject);
 				crate.crateType = i % 3;
-				crate.playerBaseIndex = (Player.Index)(i % 4);
+				crate.playerBaseIndex = (Player.Index)CaveLayout.CrateBases[i];
 				crateManager.crateArray[i] = crate;
 			}
+		}
+
+		// The controls overlay of the mission levels (InGameHelpText shows it while it is wanted).
+		static void BuildHelpText(SceneKit kit)
+		{
+			GameObject go = kit.Root("InGameHelpText");
+			InGameHelpText help = kit.Add<InGameHelpText>(go);
+			help.helperView = kit.Child(go, "helperView", 0, 0, false);
+			help.keyboardHelperView = kit.Child(help.helperView, "keyboardHelperView");
+			help.gamepadHelperView = kit.Child(help.helperView, "gamepadHelperView");
+			Vector2 start = CaveLayout.StartPosition(0);
+			help.landHereText = kit.Text(help.helperView, "landHereText", "Land here", start.x, start.y + 24);
+			help.returnToBaseText = kit.Text(help.helperView, "returnToBaseText", "Return crates to base", start.x, start.y + 40);
+			kit.Fill(help);
 		}
 
 		static void BuildPods(SceneKit kit)

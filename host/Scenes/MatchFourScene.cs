@@ -24,8 +24,10 @@ namespace SuperGrav.Host
 			board.width = 7;
 			board.height = 6;
 			board.srHoleBottomLeft = kit.Sr(boardObject, "HoleBottomLeft", Placeholders.Sprite(16, 16, "Hole"), -48, -48);
-			board.srLeverBar = kit.Sr(boardObject, "LeverBar", kit.blank, 72, -16);
-			board.srLeverTab = kit.Sr(boardObject, "LeverTab", kit.blank, 72, 0);
+			// the lever: a one-pixel bar scaled to its size (Board reads its width from localScale.x) and the tab above it
+			board.srLeverBar = kit.Sr(boardObject, "LeverBar", Placeholders.Sprite(1, 1, "LeverBar"), 72, -16);
+			board.srLeverBar.transform.localScale = new Vector3(4, 16, 1);
+			board.srLeverTab = kit.Sr(boardObject, "LeverTab", Placeholders.Sprite(8, 6, "LeverTab"), 72, -5);
 			board.prefabRedChip = Chip(kit, "RedChip");
 			board.prefabYellowChip = Chip(kit, "YellowChip");
 			board.textMain = kit.Text(boardObject, "textMain", "", 0, 72, 64);

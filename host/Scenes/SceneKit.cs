@@ -160,7 +160,7 @@ namespace SuperGrav.Host
 				else if (type == typeof(Texture2D)) value = Placeholders.Texture(8, 8);
 				else if (type == typeof(Material)) value = new Material();
 				else if (type == typeof(GameObject)) value = Child(go, field.Name);
-				else if (type == typeof(SpriteRenderer)) value = Sr(go, field.Name, blank);
+				else if (type == typeof(SpriteRenderer)) value = Sr(go, field.Name, NamedSprite(RendererName(field.Name)));
 				else if (type == typeof(PixelText)) value = Text(go, field.Name);
 				else if (type == typeof(ScoreOSD)) value = Score(go, field.Name);
 				else if (type == typeof(TimeOSD)) value = Time(go, field.Name);
@@ -189,6 +189,12 @@ namespace SuperGrav.Host
 		static string SpriteName(string fieldName)
 		{
 			return fieldName.StartsWith("sprite", StringComparison.Ordinal) && fieldName.Length > 6 ? fieldName.Substring(6) : fieldName;
+		}
+
+		// The placeholder sprite first shown by renderer "srStarCompleted" is named "StarCompleted".
+		static string RendererName(string fieldName)
+		{
+			return fieldName.StartsWith("sr", StringComparison.Ordinal) && fieldName.Length > 2 ? fieldName.Substring(2) : fieldName;
 		}
 
 		// Unity's serializer leaves no public string or array null: a scene gives "" and empty arrays, and
