@@ -3,6 +3,8 @@
 //   key NAME [frames]   hold KeyCode NAME for the frames (default 1), then release it
 //   wait N              run N frames
 //   click X Y           click at screen pixel X, Y (origin top-left, as the screen dump prints rects)
+//   pads N              connect N gamepads (players 1..N; the keyboard goes to player N+1)
+//   axis NAME VALUE     hold a gamepad axis (Joy1Axis1 ...) at VALUE until set again
 //   screen              print what is on screen now
 //   quit                end
 // Tests use the same entry points: Boot, Frames, Key, Click, Screen, Run.
@@ -75,6 +77,17 @@ namespace SuperGrav.Host
 			Frames(1);
 		}
 
+		// Connects that many gamepads (Xbox controllers; InputManager finds them within 60 frames).
+		public static void Pads(int count)
+		{
+			string[] names = new string[count];
+			for (int i = 0; i < count; i++)
+			{
+				names[i] = "XBOX 360 For Windows (Controller)";
+			}
+			Input.SetJoystickNames(names);
+		}
+
 		public static string Screen()
 		{
 			return ScreenDump.Text();
@@ -121,6 +134,12 @@ namespace SuperGrav.Host
 						screens.Add(text);
 						output?.Write(text);
 						output?.Flush();
+						break;
+					case "pads":
+						Pads(int.Parse(words[1]));
+						break;
+					case "axis":
+						Input.SetAxis(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
 						break;
 					case "quit":
 						return false;
