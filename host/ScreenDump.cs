@@ -1,7 +1,8 @@
 // Super Grav host: the `screen` command. The host plays Unity's part (it builds the scenes in code and runs the
 // frames); nothing is drawn, so this prints, as plain text, what would be on screen after the last frame: the
 // scene, the IMGUI buttons and labels (focused one marked), the visible PixelText labels, the digits the score and
-// time OSDs show, and in a level the game state and each playing ship.
+// time OSDs show (a player's OSD items named after the player), and in a level the game state, each playing ship,
+// the enemies and the shots in flight.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -27,7 +28,7 @@ namespace SuperGrav.Host
 			{
 				if (Visible(pt) && !string.IsNullOrEmpty(pt.text))
 				{
-					sb.Append("  text ").Append(pt.gameObject.name).Append(": ").Append(OneLine(pt.text)).Append('\n');
+					sb.Append("  text ").Append(Name(pt)).Append(": ").Append(OneLine(pt.text)).Append('\n');
 				}
 			}
 
@@ -36,7 +37,7 @@ namespace SuperGrav.Host
 				string digits = Visible(score) ? ScoreDigits(score) : "";
 				if (digits.Length > 0)
 				{
-					sb.Append("  score ").Append(score.gameObject.name).Append(": ").Append(digits).Append('\n');
+					sb.Append("  score ").Append(Name(score)).Append(": ").Append(digits).Append('\n');
 				}
 			}
 			foreach (TimeOSD time in EngineLoop.FindAll<TimeOSD>())
@@ -44,7 +45,7 @@ namespace SuperGrav.Host
 				string shown = Visible(time) ? TimeDigits(time) : "";
 				if (shown.Length > 0)
 				{
-					sb.Append("  time ").Append(time.gameObject.name).Append(": ").Append(shown).Append('\n');
+					sb.Append("  time ").Append(Name(time)).Append(": ").Append(shown).Append('\n');
 				}
 			}
 
@@ -81,22 +82,61 @@ namespace SuperGrav.Host
 					sb.Append("  ship P").Append((int)ship.playerIndex + 1).Append(' ').Append(player.gamerTag)
 						.Append(": at ").Append(ship.x).Append(',').Append(ship.y).Append(" angle ").Append(ship.angle)
 						.Append(", lives ").Append(ship.lives).Append(", score ").Append(player.levelScore);
-					if (!ship.alive) sb.Append(", dead");
-					else if (ship.exploding != 0) sb.Append(", exploding");
+					if (ship.exploding != 0) sb.Append(", exploding");
+					else if (!ship.alive) sb.Append(", dead");
 					else if (ship.landed) sb.Append(", landed");
 					if (setup.gameMode == GameMode.Race) sb.Append(", lap ").Append(ship.lap).Append(" gate ").Append(ship.gateIndex);
 					if (player.gameResult != GameResult.NotYetSet) sb.Append(", result ").Append(player.gameResult);
+					if (ship.alive && (ship.respawnInvulnerability > 0 || ship.podInvulnerability > 0)) sb.Append(", invulnerable");
 					sb.Append('\n');
 				}
 			}
 
-			// The sprites the in-game OSDs show (results, buttons, lives, laps ...), by placeholder name.
-			List<SpriteRenderer> osdSprites = new List<SpriteRenderer>();
+			// The enemies in play and the shots in flight.
+			if (engine.enemyManager != null)
+			{
+				List<string> enemies = new List<string>();
+				foreach (Enemy enemy in engine.enemyManager.enemies)
+				{
+					if (enemy.gameObject.activeSelf) enemies.Add(enemy.enemyType + " " + enemy.x + "," + enemy.y + (enemy.alive ? "" : " dead"));
+				}
+				if (enemies.Count > 0) sb.Append("  enemies: ").Append(string.Join(", ", enemies)).Append('\n');
+			}
+			List<string> shots = new List<string>();
+			foreach (Bullet bullet in EngineLoop.FindAll<Bullet>())
+			{
+				if (bullet.gameObject.activeInHierarchy) shots.Add((bullet.owningPlayerIdx < 0 ? "enemy " : "P" + (bullet.owningPlayerIdx + 1) + " ") + bullet.x + "," + bullet.y);
+			}
+			foreach (Mine mine in EngineLoop.FindAll<Mine>())
+			{
+				if (mine.life > 0) shots.Add("P" + (mine.owningPlayerIdx + 1) + " mine " + mine.x + "," + mine.y);
+			}
+			if (shots.Count > 0) sb.Append("  shots: ").Append(string.Join(", ", shots)).Append('\n');
+
+			// The sprites the in-game OSDs show (results, buttons, lives, laps ...), by placeholder name, the
+			// in-game OSD's first, then each player's.
 			foreach (MonoBehaviour osd in OSDs())
 			{
-				osdSprites.AddRange(osd.GetComponentsInChildren<SpriteRenderer>(true));
+				PlayerOSD playerOSD = osd as PlayerOSD;
+				Sprites(sb, playerOSD == null ? "osd" : "osd " + Owner(playerOSD), osd.GetComponentsInChildren<SpriteRenderer>(true));
 			}
-			Sprites(sb, "osd", osdSprites);
+		}
+
+		// The object's name, after the player whose OSD shows it ("P2 scoreOSD").
+		static string Name(Component component)
+		{
+			for (Transform t = component.transform; t != null; t = t.parent)
+			{
+				PlayerOSD osd = t.GetComponent<PlayerOSD>();
+				if (osd != null) return Owner(osd) + " " + component.gameObject.name;
+			}
+			return component.gameObject.name;
+		}
+
+		static string Owner(PlayerOSD osd)
+		{
+			GameCamera gameCamera = osd.transform.parent != null ? osd.transform.parent.GetComponent<GameCamera>() : null;
+			return gameCamera != null ? "P" + ((int)gameCamera.playerIndex + 1) : osd.gameObject.name;
 		}
 
 		// The match-four board as the chips sit on it (R red, Y yellow); the top line is the chip about to drop.

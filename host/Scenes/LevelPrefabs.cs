@@ -80,13 +80,24 @@ namespace SuperGrav.Host
 				osd.spritesGameResult = Placeholders.Sprites(7, 24, 8, "GameResult");
 				osd.spritesGameResultBig = Placeholders.Sprites(7, 48, 16, "GameResultBig");
 				osd.spritesTinyDigit = Placeholders.Sprites(10, 4, 5, "TinyDigit");
-				osd.spritesExtraLives = Placeholders.Sprites(8, 24, 8, "ExtraLives");
-				osd.spritesMineOSD = Placeholders.Sprites(20, 24, 8, "Mines");
+				osd.spritesExtraLives = Counted(8, "ExtraLives");	// [i] shows i + 1 spare ships
+				osd.spritesMineOSD = Counted(20, "Mines");	// [i] shows i + 1 mines
 				osd.spritesRaceGate = Placeholders.Sprites(CaveLayout.GatePosts.Length, 8, 8, "NextGate");
 				osd.spritesCrates = Placeholders.Sprites(3, 8, 8, "CrateIcon");
 				kit.Fill(osd, "prefabTouchButtons", "touchButtons", "gameCamera");
 				return osd;
 			});
+		}
+
+		// Sprites that show a count from 1, named by it.
+		static Sprite[] Counted(int count, string name)
+		{
+			Sprite[] sprites = Placeholders.Sprites(count, 24, 8);
+			for (int i = 0; i < count; i++)
+			{
+				sprites[i].name = name + (i + 1);
+			}
+			return sprites;
 		}
 
 		public static WeaponManager WeaponManager(SceneKit kit)
