@@ -16,6 +16,7 @@ namespace SuperGrav.Host
 			{
 				Driver.Boot();
 				Driver.Run(Lines(args.Length > 0 ? new StreamReader(args[0]) : Console.In), Console.Out, Console.Error);
+				UnityEngine.Application.Quit();	// the program ends: as Unity does then, PlayerPrefs are written out
 				return 0;
 			}
 			catch (Exception e)

@@ -72,6 +72,19 @@ namespace SuperGrav.Host
 			kit.Fill(gui.gamepadSetup);
 			gui.keyboardSetup = kit.Add<KeyboardSetup>(kit.Root("KeyboardSetup", false));
 			kit.Fill(gui.keyboardSetup);
+			// the key names laid out apart (the menu's mouse buttons lie over them): steering and thrust in a
+			// column, the three Fire 1 and the three Fire 2 keys in two rows
+			KeyboardSetup keys = gui.keyboardSetup;
+			PixelText[] column = { keys.pixelTextKeyLeft, keys.pixelTextKeyRight, keys.pixelTextKeyThrust, keys.pixelTextKeyRevThrust, keys.pixelTextKeyAirbrake };
+			PixelText[] fireKeys = { keys.pixelTextKeyFire1_1, keys.pixelTextKeyFire1_2, keys.pixelTextKeyFire1_3, keys.pixelTextKeyFire2_1, keys.pixelTextKeyFire2_2, keys.pixelTextKeyFire2_3 };
+			for (int i = 0; i < column.Length; i++)
+			{
+				Place(column[i], -100, 50 - 20 * i);
+			}
+			for (int i = 0; i < fireKeys.Length; i++)
+			{
+				Place(fireKeys[i], 50 * (i % 3), 50 - 40 * (i / 3));
+			}
 			gui.helpView = kit.Add<HelpView>(kit.Root("HelpView", false));
 			kit.Fill(gui.helpView);
 			gui.achievementsView = kit.Add<AchievementsView>(kit.Root("AchievementsView", false));
@@ -154,7 +167,18 @@ namespace SuperGrav.Host
 			box.srBoxLines = kit.Srs(go, "BoxLine", 4, kit.blank);
 			box.srBases = kit.Srs(go, "Base", 4, kit.blank);
 			box.gamerTagEditPixelText = kit.Text(go, "gamerTagEditPixelText", "", -40, 20, 12);
+			box.okPixelText = kit.Text(go, "okPixelText", "OK", 36, -12);
 			kit.Fill(box);
+			// the four buttons apart in the box, as the mouse tests them: Ship and Difficulty, then Edit Name and OK
+			Place(box.srChangeShipButton, -44, 4);
+			Place(box.changeShipPixelText, -36, 4);
+			Place(box.srDifficultyButton, 4, 4);
+			Place(box.difficultyPixelText, 12, 4);
+			Place(box.srEditNameButton, -44, -12);
+			Place(box.editNamePixelText, -36, -12);
+			Place(box.srOkButton, 28, -12);
+			Place(box.srShip, 40, 20);
+			Place(box.inputTypePixelText, -40, -28);
 			return box;
 		}
 
@@ -171,8 +195,30 @@ namespace SuperGrav.Host
 			box.srCrates = kit.Srs(go, "Crate", 3, kit.blank);
 			box.srPowerups = kit.Srs(go, "Powerup", 8, kit.blank);
 			box.srPowerupSwitch = kit.Srs(go, "PowerupSwitch", 8, kit.blank);
+			box.resetPixelText = kit.Text(go, "resetPixelText", "Reset", -36, -24);
+			box.okPixelText = kit.Text(go, "okPixelText", "OK", 36, -24);
 			kit.Fill(box);
+			// the slots apart, as the mouse tests them: four switches, the crates (weight), four switches
+			for (int i = 0; i < 8; i++)
+			{
+				float x = i < 4 ? -52 + 11 * i : 8 + 11 * (i - 4);
+				Place(box.srPowerupSwitch[i], x, -8);
+				Place(box.srPowerups[i], x, -11);
+			}
+			for (int i = 0; i < box.srCrates.Length; i++)
+			{
+				Place(box.srCrates[i], -5, -8 + 6 * i);
+			}
+			Place(box.srResetButton, -44, -24);
+			Place(box.srOkButton, 28, -24);
+			Place(box.gamerTagPixelText, -40, 24);
+			Place(box.srShip, 40, 24);
 			return box;
+		}
+
+		static void Place(Component component, float x, float y)
+		{
+			component.transform.localPosition = new Vector3(x, y, 0);
 		}
 	}
 }

@@ -31,7 +31,8 @@ namespace UnityEngine
 			EngineLoop.openedURLs.Add(url);
 		}
 
-		public static void Quit() { EngineLoop.quitRequested = true; }
+		// As Unity does when the application quits, PlayerPrefs are written out.
+		public static void Quit() { EngineLoop.quitRequested = true; PlayerPrefs.Save(); }
 	}
 
 	public static class Resources
