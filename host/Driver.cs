@@ -1,6 +1,6 @@
 // Super Grav host: the player loop and its commands. The host plays Unity's part: it builds each scene in code and
 // runs the frames, feeding the stand-in engine the input a player would give. Commands, one a line:
-//   key NAME [frames]   hold KeyCode NAME for the frames (default 1), then release it
+//   key NAME [frames]   hold KeyCode NAME for the frames (default 1), then release it; NAME+NAME holds the first while the second is pressed
 //   wait N              run N frames
 //   click X Y           click at screen pixel X, Y (origin top-left, as the screen dump prints rects)
 //   pads N              connect N gamepads (players 1..N; the keyboard goes to player N+1)
@@ -62,9 +62,20 @@ namespace SuperGrav.Host
 			releasedSinceLastFrame = key;
 		}
 
+		// NAME may be a combination such as LeftShift+Return: the keys before the last are held while it is pressed.
 		public static void Key(string name, int frames = 1)
 		{
-			Key(ParseKey(name), frames, Typed(name));
+			string[] names = name.Split('+');
+			string last = names[names.Length - 1];
+			for (int i = 0; i < names.Length - 1; i++)
+			{
+				Input.SetKey(ParseKey(names[i]), true);
+			}
+			Key(ParseKey(last), frames, Typed(last));
+			for (int i = 0; i < names.Length - 1; i++)
+			{
+				Input.SetKey(ParseKey(names[i]), false);
+			}
 		}
 
 		// A mouse click at screen pixels (origin top-left): one frame with the button held there, one released.

@@ -75,12 +75,12 @@ namespace UnityEngine
 			Time.now = 0;
 			Input.ResetAll();
 			GUI.ResetAll();
-			Screen.ResetAll();
 			Cursor.visible = true;
 			Application.targetFrameRate = -1;
 			AudioSource.oneShots.Clear();
 			Random.InitState(0);
 			PlayerPrefs.Reload();
+			Screen.ResetAll();
 		}
 
 		// ---- bookkeeping ----

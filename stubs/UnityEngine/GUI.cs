@@ -17,6 +17,8 @@ namespace UnityEngine
 		public static string focusedControl;
 		static string nextControlName;
 		static GUISkin skinValue;
+		static Rect pressedRect;
+		static string pressedText;
 
 		public static GUISkin skin
 		{
@@ -27,13 +29,19 @@ namespace UnityEngine
 		public static void SetNextControlName(string name) { nextControlName = name; }
 		public static void FocusControl(string name) { focusedControl = name; }
 
-		// True when, this frame, the mouse button went up inside the rect.
+		// True when, this frame, the mouse button went up inside the rect of the button it went down on (as Unity's
+		// hot control: a button drawn only after the press does not take the release).
 		public static bool Button(Rect position, string text)
 		{
 			Record("Button", position, text);
-			if (!Input.GetMouseButtonUp(0)) return false;
 			Vector3 mouse = Input.mousePosition;
-			return position.Contains(new Vector2(mouse.x, Screen.height - mouse.y));
+			bool inside = position.Contains(new Vector2(mouse.x, Screen.height - mouse.y));
+			if (Input.GetMouseButtonDown(0) && inside)
+			{
+				pressedRect = position;
+				pressedText = text;
+			}
+			return Input.GetMouseButtonUp(0) && inside && pressedRect.Equals(position) && pressedText == text;
 		}
 
 		public static void Label(Rect position, string text) { Record("Label", position, text); }
@@ -55,6 +63,7 @@ namespace UnityEngine
 			BeginFrame();
 			focusedControl = null;
 			skinValue = null;
+			pressedText = null;
 		}
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): screen, cameras, cursor, textures, sprites, materials and renderers; nothing is drawn. Not Unity's code; only what Super Grav calls.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -15,9 +16,17 @@ namespace UnityEngine
 		static readonly int[,] common = { { 640, 480 }, { 800, 600 }, { 1024, 768 }, { 1280, 720 }, { 1280, 800 }, { 1366, 768 }, { 1600, 900 }, { 1920, 1080 }, { 2560, 1440 } };
 		static int w = 1280, h = 720;
 		static bool full;
+		static Screen() { ResetAll(); }
 
 		public static void SetSize(int w, int h) { Screen.w = w; Screen.h = h; }
-		internal static void ResetAll() { w = 1280; h = 720; full = false; sleepTimeout = SleepTimeout.SystemSetting; }
+		// Unity's player keeps the chosen resolution in PlayerPrefs and opens the window with it.
+		internal static void ResetAll()
+		{
+			w = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1280);
+			h = PlayerPrefs.GetInt("Screenmanager Resolution Height", 720);
+			full = PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 0) != 0;
+			sleepTimeout = SleepTimeout.SystemSetting;
+		}
 
 		public static int width { get { return w; } }
 		public static int height { get { return h; } }
@@ -39,6 +48,9 @@ namespace UnityEngine
 			w = width;
 			h = height;
 			full = fullscreen;
+			PlayerPrefs.SetInt("Screenmanager Resolution Width", w);
+			PlayerPrefs.SetInt("Screenmanager Resolution Height", h);
+			PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", full ? 1 : 0);
 		}
 	}
 
@@ -59,6 +71,8 @@ namespace UnityEngine
 	// Orthographic camera; rotation about z (the game's snap rotation) is honoured by the point conversions.
 	public class Camera : Behaviour
 	{
+		static readonly List<Camera> all = new List<Camera>();	// every camera made, so Camera.main need not scan every object
+		public Camera() { all.Add(this); }
 		float aspectValue;
 		bool aspectSet;
 
@@ -76,10 +90,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (Object o in EngineLoop.LiveObjects())
+				all.RemoveAll(c => c == null);
+				foreach (Camera c in all)
 				{
-					Camera c = o as Camera;
-					if (c != null && c.enabled && c.gameObject.tag == "MainCamera" && c.gameObject.activeInHierarchy) return c;
+					if (!c.gameObject.isAsset && c.enabled && c.gameObject.tag == "MainCamera" && c.gameObject.activeInHierarchy) return c;
 				}
 				return null;
 			}
