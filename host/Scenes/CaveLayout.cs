@@ -29,6 +29,12 @@ namespace SuperGrav.Host
 			return new Vector2(BasePositions[player].x + 8, BasePositions[player].y + BaseSize.y - 2);
 		}
 
+		// A race map shows no pads: its start points sit on the floor, all before the first gate.
+		public static Vector2 RaceStartPosition(int player)
+		{
+			return new Vector2(40 + 48 * player, FloorTop - 1);
+		}
+
 		// Race gates, in order round the island (anticlockwise from the start): each a pair of 8x8 posts (bottom-left).
 		public static readonly Vector2[][] GatePosts =
 		{

@@ -14,7 +14,7 @@ namespace SuperGrav.Host
 			SceneKit kit = new SceneKit();
 
 			// Placed first so that their Awake (crates counted, enemies and pods gathered) precedes GameEngine's.
-			BuildMap(kit);
+			BuildMap(kit, sceneName);
 			BuildShips(kit);
 			BuildEnemies(kit);
 			BuildCrates(kit);
@@ -35,7 +35,7 @@ namespace SuperGrav.Host
 			kit.Finish();
 		}
 
-		static void BuildMap(SceneKit kit)
+		static void BuildMap(SceneKit kit, string sceneName)
 		{
 			GameObject mapObject = kit.Root("Map");
 			kit.Add<SpriteRenderer>(mapObject);
@@ -65,10 +65,11 @@ namespace SuperGrav.Host
 				map.gates[i] = gate;
 			}
 
+			bool raceMap = sceneName.StartsWith("Race") || sceneName.StartsWith("Gravitation");
 			map.raceStartPoints = new GameObject[4];
 			for (int i = 0; i < 4; i++)
 			{
-				Vector2 start = CaveLayout.StartPosition(i);
+				Vector2 start = raceMap ? CaveLayout.RaceStartPosition(i) : CaveLayout.StartPosition(i);
 				map.raceStartPoints[i] = kit.Child(mapObject, "RaceStartPoint" + (i + 1), start.x, start.y);
 			}
 

@@ -40,6 +40,7 @@ namespace UnityEngine
 
 		public static ILocalUser localUser { get { return user; } }
 		public static void ReportScore(long score, string board, Action<bool> callback) { if (callback != null) callback(false); }
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
 		public static void LoadAchievements(Action<IAchievement[]> callback) { if (callback != null) callback(new IAchievement[0]); }
 	}
 }

@@ -21,6 +21,7 @@ public class Achievements : MonoBehaviour
         SpeedDemon,
         Num
     };
+    private static System.Action<bool> reportProgressHandler = (System.Action<bool>)ReportProgressHandler;
     static string achievementIDPrefix = "grp.supergrav.achievement.";
 
     // local copy of what is achieved: from the loaded achievements plus what was reported since
@@ -71,10 +72,23 @@ public class Achievements : MonoBehaviour
 
     public void ReportAchievement(AchievementID id, int progress = 0)
     {
-        if (progress >= GetProgressNeeded(id))
+        int progressNeeded = GetProgressNeeded(id);
+        double percentCompleted = 100.0;
+
+        if (progress >= progressNeeded)
         {
             achieved[(int)id] = true;
         }
+        else
+        {
+            percentCompleted = 100.0 * progress / progressNeeded;
+        }
+
+        Social.ReportProgress(GetAchievementID(id), percentCompleted, reportProgressHandler);
+    }
+
+    static void ReportProgressHandler(bool success)
+    {
     }
 
     public bool AchievementAchieved(AchievementID id)
