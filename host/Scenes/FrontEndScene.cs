@@ -88,6 +88,7 @@ namespace SuperGrav.Host
 			gui.helpView = kit.Add<HelpView>(kit.Root("HelpView", false));
 			kit.Fill(gui.helpView);
 			gui.achievementsView = kit.Add<AchievementsView>(kit.Root("AchievementsView", false));
+			gui.achievementsView.srAchievements = kit.Srs(gui.achievementsView.gameObject, "Achievement", (int)Achievements.AchievementID.Num);
 			kit.Fill(gui.achievementsView);
 			gui.creditsView = kit.Add<CreditsView>(kit.Root("CreditsView", false));
 			kit.Fill(gui.creditsView);
