@@ -55,8 +55,8 @@ namespace SuperGrav.Host
 			gui.raceRecordTimeOSD = kit.Time(gui.goRaceRecord, "raceRecordTimeOSD");
 			gui.raceRecordGamerTagPixelText = kit.Text(gui.goRaceRecord, "raceRecordGamerTagPixelText", "", 0, -10, 64);
 			gui.goViewReplayOrDemo = kit.Root("ViewReplayOrDemo");
-			gui.viewReplayPixelText = kit.Text(gui.goViewReplayOrDemo, "viewReplayPixelText");
-			gui.viewDemoPixelText = kit.Text(gui.goViewReplayOrDemo, "viewDemoPixelText");
+			gui.viewReplayPixelText = kit.Text(gui.goViewReplayOrDemo, "viewReplayPixelText", "", -70, -100);
+			gui.viewDemoPixelText = kit.Text(gui.goViewReplayOrDemo, "viewDemoPixelText", "", 70, -100);
 			gui.srDemoCountdownBar = kit.Sr(gui.goViewReplayOrDemo, "DemoCountdownBar", kit.blank);
 
 			gui.leaderboardOSD = Leaderboard(kit, kit.Root("LeaderboardOSD"), camera, 10);
