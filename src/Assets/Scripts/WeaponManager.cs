@@ -106,9 +106,8 @@ public class WeaponManager : MonoBehaviour
     }
 
     public bool WeaponsAreEnabledForCurrentGameMode()
-    {   // weapons are always on in mission co-op and dogfight, elsewhere the game options decide
-        GameMode gameMode = gameEngine.gameSetup.gameMode;
-        return gameEngine.gameSetup.weaponsOn || gameMode == GameMode.MissionCoop || gameMode == GameMode.Dogfight;
+    {   // GameEngine.Awake has already turned weapons on for the modes that always have them (mission co-op, dogfight)
+        return gameEngine.gameSetup.weaponsOn;
     }
 
     public Bullet GetFreeBulletForPlayer(Player.Index playerIndex, bool fromMine = false)
