@@ -149,6 +149,9 @@ namespace SuperGrav.Tests
 
 			QuitAndRestart();
 			Assert.Equal(2, TestGame.Data.overscanCompensation);
+			// the player keeps the chosen resolution and window mode
+			Assert.Equal(1024, UnityEngine.Screen.width);
+			Assert.True(TestGame.Data.screenIsFullscreen);
 		}
 	}
 }
