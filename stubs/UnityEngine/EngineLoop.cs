@@ -229,11 +229,11 @@ namespace UnityEngine
 			else if (!building && b.awoken && Live(b)) Enable(b);
 		}
 
-		// Awake (creation order) for active components that have not had it.
+		// Awake (execution order, then creation order, as Unity's Script Execution Order) for active components that have not had it.
 		static void AwakePending()
 		{
 			Compact();
-			foreach (MonoBehaviour mb in behaviours.ToArray())
+			foreach (MonoBehaviour mb in Sorted())
 				if (!mb.awoken && Live(mb)) Awake(mb);
 		}
 
@@ -346,7 +346,7 @@ namespace UnityEngine
 		}
 
 		// Runs a scene builder. As when Unity loads a scene, Awake (and OnEnable) wait until the whole scene
-		// exists, then run in creation order for every active component.
+		// exists, then run in execution order for every active component.
 		static void Build(string name, Action build)
 		{
 			currentSceneName = name;
@@ -362,8 +362,6 @@ namespace UnityEngine
 		internal static double now;
 		internal static int frames;
 		public static float deltaTime { get { return 1f / 60f; } }
-		public static float fixedDeltaTime { get { return 1f / 60f; } }
-		public static float time { get { return (float)now; } }
 		public static float fixedTime { get { return (float)now; } }
 		public static int frameCount { get { return frames; } }
 	}

@@ -56,6 +56,7 @@ namespace UnityEngine
 		{
 			entries.Clear();
 			nextControlName = null;
+			if (Input.GetMouseButtonDown(0)) pressedText = null;	// a new press ends the last one's hot control
 		}
 
 		internal static void ResetAll()

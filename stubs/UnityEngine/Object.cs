@@ -29,7 +29,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object exists) { return !IsNull(exists); }
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override int GetHashCode() { return id; }
-		public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
@@ -141,7 +140,6 @@ namespace UnityEngine
 			EngineLoop.OnAdded(c);
 			return c;
 		}
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public T GetComponent<T>()
 		{
@@ -207,7 +205,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
 		internal override void DestroyNow()
@@ -260,7 +257,7 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 		Vector3 localPositionValue;
 		Vector3 localScaleValue = new Vector3(1f, 1f, 1f);
-		Quaternion localRotationValue = Quaternion.identity;
+		Quaternion localRotationValue;
 
 		internal Transform() { }
 
@@ -340,9 +337,6 @@ namespace UnityEngine
 			parentValue = Object.IsNull(newParent) ? null : newParent;
 			if (parentValue != null) parentValue.children.Add(this);
 		}
-
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 	}
 
 	// Instantiate: clone a GameObject with its children and components, then copy the components' fields,

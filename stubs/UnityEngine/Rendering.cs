@@ -18,7 +18,6 @@ namespace UnityEngine
 		static bool full;
 		static Screen() { ResetAll(); }
 
-		public static void SetSize(int w, int h) { Screen.w = w; Screen.h = h; }
 		// Unity's player keeps the chosen resolution in PlayerPrefs and opens the window with it.
 		internal static void ResetAll()
 		{
@@ -154,21 +153,6 @@ namespace UnityEngine
 			if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color;
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			x = Math.Min(Math.Max(x, 0), w - 1);
-			y = Math.Min(Math.Max(y, 0), h - 1);
-			return pixels[y * w + x];
-		}
-
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			CheckBlock(x, y, blockWidth, blockHeight);
-			if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("Array size must be at least width*height.");
-			for (int j = 0; j < blockHeight; j++)
-				Array.Copy(colors, j * blockWidth, pixels, (y + j) * w + x, blockWidth);
-		}
-
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
 			CheckBlock(x, y, blockWidth, blockHeight);
@@ -182,13 +166,6 @@ namespace UnityEngine
 		{
 			if (x < 0 || y < 0 || blockWidth < 0 || blockHeight < 0 || x + blockWidth > w || y + blockHeight > h)
 				throw new ArgumentException("Texture rectangle is out of bounds (" + x + "," + y + " " + blockWidth + "x" + blockHeight + " in " + w + "x" + h + ").");
-		}
-
-		internal override Object CloneAsset()
-		{
-			var copy = (Texture2D)base.CloneAsset();
-			copy.pixels = (Color[])pixels.Clone();
-			return copy;
 		}
 	}
 
