@@ -51,7 +51,6 @@ public class Bullet : MonoBehaviour
 
     public void Deactivate()
     {
-        life = 0;
         gameObject.SetActive(false);
     }
 

@@ -12,10 +12,8 @@ public class CameraManager : MonoBehaviour
     GameCamera[] gameCameras; // one per playing player, indexed by player
 
     void Awake()
-    {
-        gameCameras = new GameCamera[0];
+    {   // read (as none shown) before GameEngine.Start initialises the cameras
         activeGameCameras = new GameCamera[0];
-        overscanCompensationBottomEdgeExtraForTouchInputHighest = 0;
     }
 
     public void InitialiseGameCameras(int numGameCams)
@@ -33,7 +31,6 @@ public class CameraManager : MonoBehaviour
 
             gameCamera.name = "GameCameraP" + (i + 1);
             gameCamera.playerIndex = (Player.Index)i;
-            gameCamera.gameObject.layer = LayerMask.NameToLayer("Player" + (i + 1));
             gameCamera.gameObject.SetActive(true);
             gameCameras[i] = gameCamera;
         }

@@ -21,11 +21,7 @@ public class CrateManager : MonoBehaviour
     void Start()
     {
         gameEngine = FindObjectOfType(typeof(GameEngine)) as GameEngine;
-        numCratesInPlay = 0;
-        if (gameEngine.gameSetup.gameMode == GameMode.MissionCoop || gameEngine.gameSetup.gameMode == GameMode.MissionVersus)
-        {
-            numCratesInPlay = Mathf.Clamp(gameEngine.gameSetup.numCrates, 0, crateArray.Length);
-        }
+        numCratesInPlay = gameEngine.gameSetup.numCrates; // GameEngine.Awake sets it, within crateArray, only in the mission modes
         ActivateCratesInPlay();
     }
 

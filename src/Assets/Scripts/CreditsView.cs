@@ -22,7 +22,7 @@ public class CreditsView : MonoBehaviour
         UpdateForAspectRatio();
     }
 
-    public void UpdateForAspectRatio()
+    void UpdateForAspectRatio()
     {
         if (Camera.main.aspect >= 1.0f)
         {

@@ -327,8 +327,6 @@ public class Enemy : MonoBehaviour
     public void Explode()
     {
         alive = false;
-        vx = 0;
-        vy = 0;
         if (!gameEngine.replayManager.skipToEnd && gameData.soundEffectsOn)
         {
             audioSource.PlayOneShot(audioExplosion);

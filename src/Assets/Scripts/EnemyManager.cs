@@ -6,8 +6,6 @@ public class EnemyManager : MonoBehaviour
 {
     public Enemy[] enemies; // filled in Awake from the Enemy children
 
-    EnemiesSetting enemiesSetting = EnemiesSetting.All;
-
     void Awake()
     {
         enemies = GetComponentsInChildren<Enemy>(true);
@@ -25,19 +23,12 @@ public class EnemyManager : MonoBehaviour
         }
     }
 
-    bool EnemyIsEnabled(Enemy enemy)
+    public void DisableEnemiesIfNeeded(EnemiesSetting enemiesSetting)
     {   // Off: none, TurretsOnly: only the turrets, All: every enemy
-        return enemiesSetting == EnemiesSetting.All ||
-            (enemiesSetting == EnemiesSetting.TurretsOnly && enemy.enemyType == Enemy.EnemyType.Turret);
-    }
-
-    public void DisableEnemiesIfNeeded(EnemiesSetting setting)
-    {
-        enemiesSetting = setting;
         for (int i = 0; i < enemies.Length; i++)
         {
             Enemy enemy = enemies[i];
-            if (!EnemyIsEnabled(enemy))
+            if (enemiesSetting == EnemiesSetting.Off || (enemiesSetting == EnemiesSetting.TurretsOnly && enemy.enemyType != Enemy.EnemyType.Turret))
             {
                 enemy.gameObject.SetActive(false);
             }
@@ -61,12 +52,8 @@ public class EnemyManager : MonoBehaviour
     public void ResetToInitialStateForReplay()
     {
         for (int i = 0; i < enemies.Length; i++)
-        {
-            Enemy enemy = enemies[i];
-            if (EnemyIsEnabled(enemy))
-            {
-                enemy.ResetToInitialStateForReplay();
-            }
+        {   // the disabled enemies are inactive, so resetting them too changes nothing
+            enemies[i].ResetToInitialStateForReplay();
         }
     }
 }

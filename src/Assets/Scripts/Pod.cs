@@ -85,7 +85,6 @@ public class Pod : MonoBehaviour
         SetPosition(startX << 12, startY << 12);
         podType = startPodType;
         seekingShip = null;
-        life = 0;
         podState = persistent ? PodState.Active : PodState.Inactive;
     }
 
@@ -126,7 +125,6 @@ public class Pod : MonoBehaviour
     {
         podState = PodState.Inactive;
         seekingShip = null;
-        life = 0;
     }
 
     public static bool IsNegative(PodType podType)

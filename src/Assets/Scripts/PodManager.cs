@@ -151,7 +151,7 @@ public class PodManager : MonoBehaviour
             }
         }
 
-        int choice = Mathf.Clamp((int)(Random.value * numAvailable), 0, numAvailable - 1);
+        int choice = (int)(Random.value * numAvailable);
         for (int i = 0; i < (int)PodType.Num; i++)
         {
             if (PodTypeIsAvailable((PodType)i))
@@ -163,7 +163,7 @@ public class PodManager : MonoBehaviour
                 choice--;
             }
         }
-        return PodType.Invulnerability;
+        return PodType.Invulnerability; // the last available type, when Random.value is 1
     }
 
     public int GetNumPersistentPods()

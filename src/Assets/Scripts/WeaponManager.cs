@@ -95,12 +95,8 @@ public class WeaponManager : MonoBehaviour
         for (int playerNum = 0; playerNum < numPlayers; playerNum++)
         {
             for (int i = 0; i < playerMines[playerNum].Length; i++)
-            {
-                Mine mine = playerMines[playerNum][i];
-                if (mine.life > 0)
-                {
-                    mine.ManualFixedUpdate();
-                }
+            {   // a mine counts down only while placed
+                playerMines[playerNum][i].ManualFixedUpdate();
             }
         }
     }
@@ -145,13 +141,6 @@ public class WeaponManager : MonoBehaviour
     {   // a mine is free once it is no longer placed (life 0), even while its explosion sound still plays,
         // so that which mines are free depends on frames only and replays at any speed match
         Mine[] mines = playerMines[(int)playerIndex];
-        for (int i = 0; i < mines.Length; i++)
-        {
-            if (!mines[i].gameObject.activeSelf)
-            {
-                return mines[i];
-            }
-        }
         for (int i = 0; i < mines.Length; i++)
         {
             if (mines[i].life == 0)
