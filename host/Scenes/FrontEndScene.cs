@@ -60,6 +60,7 @@ namespace SuperGrav.Host
 			gui.srDemoCountdownBar = kit.Sr(gui.goViewReplayOrDemo, "DemoCountdownBar", kit.blank);
 
 			gui.leaderboardOSD = Leaderboard(kit, kit.Root("LeaderboardOSD"), camera, 10);
+			gui.leaderboardOSD.justify = LeaderboardOSD.Justify.TopCenter;	// the front end centres its leaderboard (the in-game one sets its own)
 
 			// Views shown by menu (the game shows and hides them).
 			gui.gamepadSetup = kit.Add<GamepadSetup>(kit.Root("GamepadSetup", false));

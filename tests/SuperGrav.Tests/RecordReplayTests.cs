@@ -39,7 +39,7 @@ namespace SuperGrav.Tests
 			Assert.Contains("text viewReplayPixelText: † View Replay", Driver.Screen());
 			Play.Keys("UpArrow", "Return");	// Show Leaderboard
 			Assert.Contains("text replayOrNumLevelsPixelText: r", Driver.Screen());
-			ClickViewReplay();
+			Play.Keys("UpArrow", "UpArrow", "Return");	// the "r" row, entered (View Replay is clicked in the test below)
 			Assert.Equal("Mission1", EngineLoop.currentSceneName);
 			engine = Play.Engine;
 			ship = engine.shipManager.shipArray[0];
