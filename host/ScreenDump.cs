@@ -1,8 +1,8 @@
 // Super Grav host: the `screen` command. The host plays Unity's part (it builds the scenes in code and runs the
 // frames); nothing is drawn, so this prints, as plain text, what would be on screen after the last frame: the
 // scene, the IMGUI buttons and labels (focused one marked), the visible PixelText labels, the digits the score and
-// time OSDs show (a player's OSD items named after the player), and in a level the game state, each playing ship,
-// the enemies and the shots in flight.
+// time OSDs show (a player's OSD items named after the player), the sounds playing (music), and in a level the game
+// state, each playing ship, the enemies, the shots in flight, the crates and pods, and whose views are shown.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -46,6 +46,14 @@ namespace SuperGrav.Host
 				if (shown.Length > 0)
 				{
 					sb.Append("  time ").Append(Name(time)).Append(": ").Append(shown).Append('\n');
+				}
+			}
+
+			foreach (AudioSource source in EngineLoop.FindAll<AudioSource>())
+			{
+				if (source.isPlaying && source.clip != null)
+				{
+					sb.Append("  playing ").Append(source.clip.name).Append('\n');
 				}
 			}
 
@@ -112,6 +120,27 @@ namespace SuperGrav.Host
 				if (mine.life > 0) shots.Add("P" + (mine.owningPlayerIdx + 1) + " mine " + mine.x + "," + mine.y);
 			}
 			if (shots.Count > 0) sb.Append("  shots: ").Append(string.Join(", ", shots)).Append('\n');
+
+			// The crates and pods in play, and whose views the cameras show.
+			List<string> things = new List<string>();
+			foreach (Crate crate in EngineLoop.FindAll<Crate>())
+			{
+				if (crate.gameObject.activeInHierarchy) things.Add("crate " + crate.x + "," + crate.y + " " + crate.crateState);
+			}
+			foreach (Pod pod in EngineLoop.FindAll<Pod>())
+			{
+				if (pod.podState == PodState.Active) things.Add("pod " + pod.podType + " " + pod.x + "," + pod.y);
+			}
+			if (things.Count > 0) sb.Append("  items: ").Append(string.Join(", ", things)).Append('\n');
+			if (engine.cameraManager != null)
+			{
+				List<string> views = new List<string>();
+				foreach (GameCamera gameCamera in engine.cameraManager.activeGameCameras)
+				{
+					views.Add("P" + ((int)gameCamera.playerIndex + 1));
+				}
+				sb.Append("  views: ").Append(string.Join(", ", views)).Append('\n');
+			}
 
 			// The sprites the in-game OSDs show (results, buttons, lives, laps ...), by placeholder name, the
 			// in-game OSD's first, then each player's.
