@@ -56,13 +56,6 @@ public class Bullet : MonoBehaviour
 
     void SetTransformPosition()
     {
-        if (gameData.smoothScroll && gameData.pixelScalePlayer > 1)
-        {   // sub-pixel movement for smooth scrolling when zoomed in
-            transform.position = new Vector3((float)px / 4096f, (float)py / 4096f, transform.position.z);
-        }
-        else
-        {
-            transform.position = new Vector3(x, y, transform.position.z);
-        }
+        transform.position = gameData.GetDrawPosition(px, py, x, y, transform.position.z);
     }
 }

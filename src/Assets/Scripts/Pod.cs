@@ -52,14 +52,7 @@ public class Pod : MonoBehaviour
             spriteRenderer.sprite = sprite;
         }
 
-        if (gameData.smoothScroll && gameData.pixelScalePlayer > 1)
-        {   // sub-pixel movement for smooth scrolling when zoomed in
-            transform.position = new Vector3((float)px / 4096, (float)py / 4096, transform.position.z);
-        }
-        else
-        {
-            transform.position = new Vector3(x, y, transform.position.z);
-        }
+        transform.position = gameData.GetDrawPosition(px, py, x, y, transform.position.z);
     }
 
     public void SetPosition(int newPX, int newPY)
