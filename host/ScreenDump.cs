@@ -129,7 +129,7 @@ namespace SuperGrav.Host
 			}
 			foreach (Pod pod in EngineLoop.FindAll<Pod>())
 			{
-				if (pod.podState == PodState.Active) things.Add("pod " + pod.podType + " " + pod.x + "," + pod.y);
+				if (pod.gameObject.activeInHierarchy && pod.podState == PodState.Active) things.Add("pod " + pod.podType + " " + pod.x + "," + pod.y);
 			}
 			if (things.Count > 0) sb.Append("  items: ").Append(string.Join(", ", things)).Append('\n');
 			if (engine.cameraManager != null)

@@ -175,6 +175,7 @@ namespace SuperGrav.Tests
 			Pod reverseGravity = engine.podManager.podArray[2];
 			Assert.True(reverseGravity.gameObject.activeSelf);
 			Assert.Equal(PodType.ReverseGravity, reverseGravity.podType);
+			Assert.Contains("pod ReverseGravity", Driver.Screen());
 			reverseGravity.negativeWillApplyToSelf = false;
 			Ship p1 = engine.shipManager.shipArray[0], p2 = engine.shipManager.shipArray[1];
 			Collect(p1, reverseGravity);

@@ -102,6 +102,7 @@ namespace SuperGrav.Tests
 			Driver.Frames(40 - engine.frame);
 			Assert.Contains("state RaceCountdown3", Driver.Screen());
 			Assert.Contains("TinyDigit3", Driver.Screen());
+			Assert.DoesNotContain(" pod ", Driver.Screen());	// pods off: none in play
 			StartRace(engine);
 			Assert.Contains("Go", Driver.Screen());
 			Ship ship = engine.shipManager.shipArray[0];
