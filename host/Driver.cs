@@ -67,14 +67,15 @@ namespace SuperGrav.Host
 		{
 			string[] names = name.Split('+');
 			string last = names[names.Length - 1];
-			for (int i = 0; i < names.Length - 1; i++)
+			KeyCode[] keys = Array.ConvertAll(names, ParseKey);	// every name is known before any key goes down
+			for (int i = 0; i < keys.Length - 1; i++)
 			{
-				Input.SetKey(ParseKey(names[i]), true);
+				Input.SetKey(keys[i], true);
 			}
-			Key(ParseKey(last), frames, Typed(last));
-			for (int i = 0; i < names.Length - 1; i++)
+			Key(keys[keys.Length - 1], frames, Typed(last));
+			for (int i = 0; i < keys.Length - 1; i++)
 			{
-				Input.SetKey(ParseKey(names[i]), false);
+				Input.SetKey(keys[i], false);
 			}
 		}
 

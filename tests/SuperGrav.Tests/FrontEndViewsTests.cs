@@ -45,6 +45,15 @@ namespace SuperGrav.Tests
 			string screen = Driver.Screen();
 			Assert.Contains("XboxA", screen);
 			Assert.DoesNotContain("SuperGravTitle", screen);
+			// a portrait window: a tablet's 3:4 takes the tablet layout, a phone's 9:16 the phone layout
+			Gui.helpView.posPortraitiPadGamepad = new Vector3(1, 2, 0);
+			Gui.helpView.posPortraitGamepad = new Vector3(3, 4, 0);
+			Screen.SetResolution(768, 1024, false, 60);
+			Driver.Frames(1);
+			Assert.Equal(new Vector3(1, 2, 0), Gui.helpView.goGamepad.transform.localPosition);
+			Screen.SetResolution(720, 1280, false, 60);
+			Driver.Frames(1);
+			Assert.Equal(new Vector3(3, 4, 0), Gui.helpView.goGamepad.transform.localPosition);
 			Keys("Joystick1Button1");					// B: back
 			Assert.False(Gui.helpView.gameObject.activeSelf);
 			Assert.Contains("> [Help]", Driver.Screen());

@@ -51,6 +51,30 @@ namespace SuperGrav.Tests
 		}
 
 		[Fact]
+		public void ClearingAllRecordsButTheTopOnesClearsTheOthersOfEveryLevel()
+		{
+			TestGame.Start();
+			GameData data = TestGame.Data;
+			data.oneRecordEntryPerGamerTag = false;
+			data.PostMissionRecord(LevelSet.Mission, 0, Mission(900, "ANN"));
+			data.PostMissionRecord(LevelSet.Mission, 0, Mission(500, "BOB"));
+			foreach (LevelSet set in new[] { LevelSet.Race, LevelSet.Gravitation })
+			{
+				data.PostRaceRecord(set, 0, Race(1000, "ANN"));
+				data.PostRaceRecord(set, 0, Race(2000, "BOB"));
+			}
+			data.ClearAllMissionRecords(true, false);
+			data.ClearAllRaceRecords(true, false);
+			Assert.Equal("ANN", data.GetMissionRecord(LevelSet.Mission, 0, 0).gamerTags);
+			Assert.Null(data.GetMissionRecord(LevelSet.Mission, 0, 1).gamerTags);
+			foreach (LevelSet set in new[] { LevelSet.Race, LevelSet.Gravitation })
+			{
+				Assert.Equal("ANN", data.GetRaceRecord(set, 0, 0).gamerTag);
+				Assert.Null(data.GetRaceRecord(set, 0, 1).gamerTag);
+			}
+		}
+
+		[Fact]
 		public void DemoVersionLocksAllButTheFirstLevelsOfEachSet()
 		{
 			TestGame.Start();

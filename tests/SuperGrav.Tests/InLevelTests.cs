@@ -121,6 +121,9 @@ namespace SuperGrav.Tests
 			Assert.True(engine.paused);
 			Assert.Contains("Restart, ending the / current Running Mission?", Driver.Screen());
 			Assert.Contains("> [Cancel]", Driver.Screen());
+			Driver.Key("Return");	// Cancel by keys: back to the pause menu, as by mouse
+			Assert.True(engine.paused);
+			Assert.Contains("> [Resume]", Driver.Screen());
 
 			// two players: Backspace does not restart
 			engine = Level(LevelSet.Dogfight, GameMode.Dogfight, 2);
@@ -192,6 +195,24 @@ namespace SuperGrav.Tests
 			Driver.Key(KeyCode.Joystick1Button6);	// Back: quick restart
 			Driver.Frames(1);
 			Assert.True(ship.landed && ship.y == 22 && engine.frame < 5, Driver.Screen());
+		}
+
+		[Fact]
+		public void EachTriggerIsReadFromItsOwnAxis()
+		{
+			Level(LevelSet.Mission, GameMode.MissionCoop, 1, 1);
+			InputManager input = InputManager.Instance;
+			Input.SetAxis("Joy1Axis10", 1);	// an Xbox pad's right trigger
+			Driver.Frames(1);
+			Assert.True(input.GetButton(InputManager.Button.RT, Player.Index.Player1));
+			Assert.False(input.GetButton(InputManager.Button.LT, Player.Index.Player1));
+
+			Input.SetJoystickNames(new[] { "Amazon Fire Game Controller" });
+			Driver.Frames(61);	// the pad is found, and its triggers' axes are read every frame
+			Assert.Equal(InputManager.InputType.Gamepad_AmazonFire, GameData.players[0].inputType);
+			Input.SetAxis("Joy1Axis13", 1);	// its left trigger
+			Assert.Equal(1f, input.GetAxis(InputManager.Axis.LT, Player.Index.Player1));
+			Assert.Equal(0f, input.GetAxis(InputManager.Axis.RT, Player.Index.Player1));
 		}
 
 		[Fact]

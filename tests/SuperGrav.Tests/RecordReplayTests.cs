@@ -103,7 +103,7 @@ namespace SuperGrav.Tests
 			Driver.Frames(2);
 			Assert.Contains("text viewReplayPixelText: † View Replay", Driver.Screen());
 
-			foreach (int version in new[] { ReplayManager.replayVersion + 1, 0 })
+			foreach (int version in new[] { ReplayManager.replayVersion + 1, ReplayManager.replayVersion - 1, 0 })
 			{
 				replay.replayVersion = version;
 				ReplayManager.SaveReplay(file, replay);
