@@ -21,7 +21,7 @@ public class Achievements : MonoBehaviour
         SpeedDemon,
         Num
     };
-    private static System.Action<bool> reportProgressHandler = (System.Action<bool>)ReportProgressHandler;
+    private static System.Action<bool> reportProgressHandler = ReportProgressHandler;
     static string achievementIDPrefix = "grp.supergrav.achievement.";
 
     // local copy of what is achieved: from the loaded achievements plus what was reported since

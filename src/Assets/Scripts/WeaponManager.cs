@@ -13,7 +13,7 @@ public class WeaponManager : MonoBehaviour
     const int numBulletsPerPlayer = 16;
     const int numExtraBulletsPerPlayer = 64;
     const int numEnemyBullets = 64;
-    const int numPlayers = 4;
+    const int numPlayers = GameData.maxPlayers;
 
     Bullet[][] playerBullets; // [player][bullet], bullet 0 is the one a oneShot ship waits for
     Bullet[][] playerExtraBullets; // [player][bullet]
@@ -153,7 +153,7 @@ public class WeaponManager : MonoBehaviour
 
     bool CanHit(int owningPlayerIdx, Ship ship)
     {   // enemy bullets hit every ship; a player's weapons never hit that player, nor team mates in mission co-op
-        if (owningPlayerIdx == -1)
+        if (owningPlayerIdx == (int)Player.Index.Invalid)
         {
             return true;
         }
@@ -202,7 +202,7 @@ public class WeaponManager : MonoBehaviour
         for (int i = 0; i < allBullets.Length; i++)
         {
             Bullet bullet = allBullets[i];
-            if (bullet.gameObject.activeSelf && bullet.owningPlayerIdx != -1)
+            if (bullet.gameObject.activeSelf && bullet.owningPlayerIdx != (int)Player.Index.Invalid)
             {
                 for (int enemyNum = 0; enemyNum < enemies.Length; enemyNum++)
                 {
