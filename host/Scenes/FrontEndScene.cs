@@ -1,4 +1,4 @@
-// Super Grav host: the FrontEnd scene (menus), built in code as the Unity scene file would hold it (FLOWS 1.4):
+// Super Grav host: the FrontEnd scene (menus), built in code as the Unity scene file would hold it:
 // the main camera carrying FrontEndGUI and its two AudioSources (music, sound effects), the title sprites, the map
 // thumbnail, the records OSDs, the leaderboard, the player setup and handicap boxes and the views, with FrontEndGUI's
 // public fields wired to them. Art and sound are blank placeholders.

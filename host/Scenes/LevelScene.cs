@@ -1,5 +1,5 @@
 // Super Grav host: the level scene, one builder for every level name (Mission1-27, Race1-9, Dogfight1-3,
-// Gravitation1-18) and TitleDemo, built in code as a Unity level scene would hold it (FLOWS 1.5) on the one
+// Gravitation1-18) and TitleDemo, built in code as a Unity level scene would hold it, on the one
 // placeholder layout (CaveLayout): GameEngine with its prefabs (audio, cameras, weapons, replay, in-game OSD),
 // ShipManager with four Ships, the Map (TileMap, bases, gates, race start points), and the enemy, crate and pod
 // managers with their children, and the mission controls overlay. Art and sound are blank placeholders except the pixels read for collision.

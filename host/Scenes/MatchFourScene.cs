@@ -1,4 +1,4 @@
-// Super Grav host: the match-four minigame scene, built in code as the Unity scene file would hold it (FLOWS 1.6):
+// Super Grav host: the match-four minigame scene, built in code as the Unity scene file would hold it:
 // the main camera, and the Board with its two AudioSources (music with its clip, sound effects), the bottom-left
 // hole, the lever, the red and yellow chip prefabs and the four texts. Art and sound are blank placeholders.
 using UnityEngine;

@@ -25,7 +25,7 @@ namespace SuperGrav.Host
 			EngineLoop.RegisterScene(MatchFourScene.Name, MatchFourScene.Build);
 			EngineLoop.sceneResolver = name => IsLevelScene(name) ? () => LevelScene.Build(name) : (Action)null;
 
-			// Script execution order (FLOWS 1.7): InputManager stores this frame's axis values after every reader
+			// Script execution order: InputManager stores this frame's axis values after every reader
 			// has compared against the previous ones; GameEngine starts after Ship, Map and ShipManager have.
 			EngineLoop.SetExecutionOrder(typeof(InputManager), 1000);
 			EngineLoop.SetExecutionOrder(typeof(GameEngine), 100);

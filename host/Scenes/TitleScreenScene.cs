@@ -1,5 +1,5 @@
 // Super Grav host: the TitleScreen scene (the boot scene), built in code as the Unity scene file would hold it:
-// an orthographic main camera carrying TitleScreen, the title banner and the two explosion sounds (FLOWS 1.3).
+// an orthographic main camera carrying TitleScreen, the title banner and the two explosion sounds.
 using UnityEngine;
 
 namespace SuperGrav.Host

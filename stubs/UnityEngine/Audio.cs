@@ -11,13 +11,13 @@ namespace UnityEngine
 		public float length { get { return lengthValue; } }
 	}
 
-	// isPlaying from Play/PlayDelayed until Stop/Pause or until the clip's length has passed (in Time.time).
+	// isPlaying from Play/PlayDelayed until Stop/Pause or until the clip's length has passed (in Time.now).
 	public class AudioSource : Behaviour
 	{
 		public static List<AudioClip> oneShots = new List<AudioClip>();
 
 		bool playing, paused;
-		double startTime;      // Time.time at which playback position 0 is (was) heard
+		double startTime;      // Time.now at which playback position 0 is (was) heard
 		double pausedPosition;
 
 		public AudioClip clip { get; set; }

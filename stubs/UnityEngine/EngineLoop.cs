@@ -31,7 +31,7 @@ namespace UnityEngine
 			return list;
 		}
 
-		// One frame (see the contract): Awake, Start, FixedUpdate, Update, (Invoke), LateUpdate, OnGUI,
+		// One frame: Awake, Start, FixedUpdate, Update, (Invoke), LateUpdate, OnGUI,
 		// deferred Destroy, pending scene load, per-frame input cleared, frame and time advanced.
 		public static void Step()
 		{

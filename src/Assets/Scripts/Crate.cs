@@ -19,7 +19,7 @@ public class Crate : MonoBehaviour
     int py;
     int startX; // assigned in Awake from the crate's transform
     int startY;
-    bool[] collectedByPlayer = new bool[4]; // which ships have already collected the crate once (for points)
+    bool[] collectedByPlayer = new bool[GameData.maxPlayers]; // which ships have already collected the crate once (for points)
 
     GameData gameData;
     GameEngine gameEngine;

@@ -52,9 +52,9 @@ public class CrateManager : MonoBehaviour
         allCratesReturnedToBase = allReturned;
     }
 
-    public void DropCrate(int sequenceIndex, Ship ship)
+    public void DropCrate(int crateIndex, Ship ship)
     {   // the ship carrying this crate exploded
-        crateArray[sequenceIndex].Drop();
+        crateArray[crateIndex].Drop();
     }
 
     public void ResetToInitialStateForReplay()

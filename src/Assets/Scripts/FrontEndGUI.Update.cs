@@ -31,7 +31,7 @@ public partial class FrontEndGUI : MonoBehaviour {
             backPressed |= Input.GetKeyDown( KeyCode.Escape );
             backPressed |= WasBackButtonPressedWithMouseOrTouch();
 
-            for( int playerIndex = 0; playerIndex < 4; playerIndex++ ) {
+            for( int playerIndex = 0; playerIndex < GameData.maxPlayers; playerIndex++ ) {
                 if( GameData.players[ playerIndex ].inputType > InputManager.InputType.Keyboard )
                     backPressed |= inputManager.GetButtonDown( InputManager.Button.B, (Player.Index)playerIndex ) || inputManager.GetButtonDown( InputManager.Button.Back, (Player.Index)playerIndex );
             }
@@ -58,7 +58,7 @@ public partial class FrontEndGUI : MonoBehaviour {
 
             backPressed |= WasBackButtonPressedWithMouseOrTouch();
 
-            for(int playerIndex = 0 ; playerIndex < 4 ; playerIndex++ ) {
+            for(int playerIndex = 0 ; playerIndex < GameData.maxPlayers ; playerIndex++ ) {
                 if( GameData.players[ playerIndex ].inputType > InputManager.InputType.Keyboard ) {
                     leftPressed |= inputManager.GetButtonDown( InputManager.Button.DpadLeft, (Player.Index)playerIndex ) || inputManager.GetButtonDown( InputManager.Button.LSLeft, (Player.Index)playerIndex );
                     rightPressed |= inputManager.GetButtonDown( InputManager.Button.DpadRight, (Player.Index)playerIndex ) || inputManager.GetButtonDown( InputManager.Button.LSRight, (Player.Index)playerIndex );
@@ -436,7 +436,7 @@ public partial class FrontEndGUI : MonoBehaviour {
                     int menuItem = gameData.menuItemHighlighted[ (int)gameData.menuStack[ gameData.menuStackDepth ] ];
                     if( keyboardSetup.editingKey && Input.anyKeyDown && !Input.GetKeyDown( KeyCode.Escape ) && menuItem < keyboardSetup.numKeys ) {
                         foreach( KeyCode value in Enum.GetValues( typeof( KeyCode ) ) ) {
-                            if( Input.GetKeyDown( value ) && (int)value < 330 ) {
+                            if( Input.GetKeyDown( value ) && value < KeyCode.JoystickButton0 ) {
                                 keyboardSetup.SetKeyCodeForKeyIndex( menuItem, value );
                                 PlayButtonClick();
                                 break;
@@ -555,7 +555,7 @@ public partial class FrontEndGUI : MonoBehaviour {
                 case Menu.LevelMenu:
                 if( enterPressed ) {
 
-                    bool overscanLevelLockedForDemoVersionCheck = gameData.LevelIsLockedForDemoVersion( gameData.gameSetupFrontEnd.levelSet, gameData.gameSetupFrontEnd.levelIndex );
+                    bool levelLockedForDemoVersion = gameData.LevelIsLockedForDemoVersion( gameData.gameSetupFrontEnd.levelSet, gameData.gameSetupFrontEnd.levelIndex );
                     bool levelLockedDueToCompletion = gameData.LevelIsLockedDueToCompletionLevel( gameData.gameSetupFrontEnd.gameMode, gameData.gameSetupFrontEnd.levelSet, gameData.gameSetupFrontEnd.levelIndex );
 
                     int menuItem = gameData.menuItemHighlighted[ (int)gameData.menuStack[ gameData.menuStackDepth ] ];
@@ -569,7 +569,7 @@ public partial class FrontEndGUI : MonoBehaviour {
                             break;
 
                             case GameMode.MissionVersus:
-                            if( overscanLevelLockedForDemoVersionCheck )
+                            if( levelLockedForDemoVersion )
                                 MenuUnlockFullGamePressed();
                             else if( levelLockedDueToCompletion ) {
 
@@ -598,7 +598,7 @@ public partial class FrontEndGUI : MonoBehaviour {
                     } else if( menuItem == 2 ) {
                         switch( gameData.gameSetupFrontEnd.gameMode ) {
                             case GameMode.MissionCoop:
-                            if( overscanLevelLockedForDemoVersionCheck )
+                            if( levelLockedForDemoVersion )
                                 MenuUnlockFullGamePressed();
                             else if( levelLockedDueToCompletion ) {
 #if !UNITY_WEBGL
@@ -610,9 +610,9 @@ public partial class FrontEndGUI : MonoBehaviour {
                             break;
 
                             case GameMode.Race:
-                            if( gameData.gameSetupFrontEnd.numLapsInRace == 3 )
+                            if( gameData.gameSetupFrontEnd.numLapsInRace == GameData.numLapsInRaceForRecords )
                                 MenuToggleLeaderboard();
-                            else if( overscanLevelLockedForDemoVersionCheck )
+                            else if( levelLockedForDemoVersion )
                                 MenuUnlockFullGamePressed();
                             else if( levelLockedDueToCompletion ) {
 #if !UNITY_WEBGL
@@ -624,7 +624,7 @@ public partial class FrontEndGUI : MonoBehaviour {
                             break;
 
                             default:
-                            if( overscanLevelLockedForDemoVersionCheck )
+                            if( levelLockedForDemoVersion )
                                 MenuUnlockFullGamePressed();
                             else if( levelLockedDueToCompletion ) {
 #if !UNITY_WEBGL
@@ -637,7 +637,7 @@ public partial class FrontEndGUI : MonoBehaviour {
                         }
 
                     } else if( menuItem == 3 ) {
-                        if( overscanLevelLockedForDemoVersionCheck )
+                        if( levelLockedForDemoVersion )
                             MenuUnlockFullGamePressed();
                         else if( levelLockedDueToCompletion ) {
 #if !UNITY_WEBGL
@@ -682,7 +682,7 @@ public partial class FrontEndGUI : MonoBehaviour {
 
                         case 2:
                         if( gameData.gameSetupFrontEnd.gameMode == GameMode.Race ) {
-                            if( gameData.gameSetupFrontEnd.numLapsInRace != 3 )
+                            if( gameData.gameSetupFrontEnd.numLapsInRace != GameData.numLapsInRaceForRecords )
                                 gameData.menuItemHighlighted[ (int)gameData.menuStack[ gameData.menuStackDepth ] ]--;
                             else
                                 MenuLevelDecrement();
@@ -732,7 +732,7 @@ public partial class FrontEndGUI : MonoBehaviour {
 
                         case 2:
                         if( gameData.gameSetupFrontEnd.gameMode == GameMode.Race ) {
-                            if( gameData.gameSetupFrontEnd.numLapsInRace == 3 )
+                            if( gameData.gameSetupFrontEnd.numLapsInRace == GameData.numLapsInRaceForRecords )
                                 gameData.menuItemHighlighted[ (int)gameData.menuStack[ gameData.menuStackDepth ] ]++;
                         } else
                             MenuLevelIncrement();
@@ -835,26 +835,26 @@ public partial class FrontEndGUI : MonoBehaviour {
 
         if( gameData.achievementsAndLeaderboardsAreSupported ) {
             if( gameData.APlayerIsSignedIn() )
-                menuItemsNum[ 1 ] = 3;
+                menuItemsNum[ (int)Menu.RecordsLocalOrOnlineMenu ] = 3;
             else {
-                menuItemsNum[ 1 ] = 2;
-                if( gameData.menuItemHighlighted[ 1 ] > 1 )
-                    gameData.menuItemHighlighted[ 1 ] = 1;
+                menuItemsNum[ (int)Menu.RecordsLocalOrOnlineMenu ] = 2;
+                if( gameData.menuItemHighlighted[ (int)Menu.RecordsLocalOrOnlineMenu ] > 1 )
+                    gameData.menuItemHighlighted[ (int)Menu.RecordsLocalOrOnlineMenu ] = 1;
             }
         }
 
 
-        int numRecordsGameModeRows;
-        if( gameData.gameSetupFrontEnd.gameMode == GameMode.Race && gameData.gameSetupFrontEnd.numLapsInRace == 3 )
-            numRecordsGameModeRows = 4;
+        int numLevelMenuRows;
+        if( gameData.gameSetupFrontEnd.gameMode == GameMode.Race && gameData.gameSetupFrontEnd.numLapsInRace == GameData.numLapsInRaceForRecords )
+            numLevelMenuRows = 4;
         else if( gameData.gameSetupFrontEnd.gameMode == GameMode.MissionVersus )
-            numRecordsGameModeRows = 2;
+            numLevelMenuRows = 2;
         else
-            numRecordsGameModeRows = 3;
+            numLevelMenuRows = 3;
 
-        if( (int)gameData.menuItemHighlighted[ (int)Menu.LevelMenu ] >= numRecordsGameModeRows )
-            gameData.menuItemHighlighted[ (int)Menu.LevelMenu ] = numRecordsGameModeRows - 1;
-        menuItemsNum[ (int)Menu.LevelMenu ] = numRecordsGameModeRows;
+        if( gameData.menuItemHighlighted[ (int)Menu.LevelMenu ] >= numLevelMenuRows )
+            gameData.menuItemHighlighted[ (int)Menu.LevelMenu ] = numLevelMenuRows - 1;
+        menuItemsNum[ (int)Menu.LevelMenu ] = numLevelMenuRows;
 
 
         int numLeaderboardViewModeRows;
@@ -862,10 +862,10 @@ public partial class FrontEndGUI : MonoBehaviour {
             numLeaderboardViewModeRows = 3;
         else {
             numLeaderboardViewModeRows = 2;
-            if( (int)gameData.menuItemHighlighted[ (int)Menu.RecordsMissionRecordMenu ] >= numLeaderboardViewModeRows )
+            if( gameData.menuItemHighlighted[ (int)Menu.RecordsMissionRecordMenu ] >= numLeaderboardViewModeRows )
                 gameData.menuItemHighlighted[ (int)Menu.RecordsMissionRecordMenu ] = numLeaderboardViewModeRows - 1;
 
-            if( (int)gameData.menuItemHighlighted[ (int)Menu.RecordsRaceRecordMenu ] >= numLeaderboardViewModeRows )
+            if( gameData.menuItemHighlighted[ (int)Menu.RecordsRaceRecordMenu ] >= numLeaderboardViewModeRows )
                 gameData.menuItemHighlighted[ (int)Menu.RecordsRaceRecordMenu ] = numLeaderboardViewModeRows - 1;
         }
         menuItemsNum[ (int)Menu.RecordsMissionRecordMenu ] = numLeaderboardViewModeRows;
@@ -877,7 +877,7 @@ public partial class FrontEndGUI : MonoBehaviour {
             numRecordMenuRows = 3;
         else {
             numRecordMenuRows = 2;
-            if( (int)gameData.menuItemHighlighted[ (int)Menu.RecordsOverallAndRunningMissionRecordMenu ] >= numRecordMenuRows )
+            if( gameData.menuItemHighlighted[ (int)Menu.RecordsOverallAndRunningMissionRecordMenu ] >= numRecordMenuRows )
                 gameData.menuItemHighlighted[ (int)Menu.RecordsOverallAndRunningMissionRecordMenu ] = numRecordMenuRows - 1;
         }
         menuItemsNum[ (int)Menu.RecordsOverallAndRunningMissionRecordMenu ] = numRecordMenuRows;
@@ -1223,7 +1223,7 @@ public partial class FrontEndGUI : MonoBehaviour {
         if( Input.GetKeyDown( KeyCode.F4 ) )
             hostPlayerIndex = (int)Player.Index.Player1;
 
-        for( int playerIndex = 0 ; playerIndex < 4 ; playerIndex++ ) {
+        for( int playerIndex = 0 ; playerIndex < GameData.maxPlayers ; playerIndex++ ) {
             if( GameData.players[ playerIndex ].inputType > InputManager.InputType.Keyboard && inputManager.GetButtonDown( InputManager.Button.R3, (Player.Index)playerIndex ) )
                 hostPlayerIndex = playerIndex / 2 * 2;
         }
@@ -1244,7 +1244,7 @@ public partial class FrontEndGUI : MonoBehaviour {
         GameMode gameMode = gameData.gameSetupFrontEnd.gameMode;
 
         bool showMissionRecord = !isLoading && ( menu == Menu.RecordsOverallAndRunningMissionRecordMenu || menu == Menu.RecordsMissionRecordMenu || ( menu == Menu.LevelMenu && gameMode == GameMode.MissionCoop ) );
-        bool showRaceRecord = !isLoading && ( menu == Menu.RecordsRaceRecordMenu || ( menu == Menu.LevelMenu && gameMode == GameMode.Race && gameData.gameSetupFrontEnd.numLapsInRace == 3 ) );
+        bool showRaceRecord = !isLoading && ( menu == Menu.RecordsRaceRecordMenu || ( menu == Menu.LevelMenu && gameMode == GameMode.Race && gameData.gameSetupFrontEnd.numLapsInRace == GameData.numLapsInRaceForRecords ) );
 
         missionStarsOSD.gameObject.SetActive( showMissionRecord );
         goRaceRecord.SetActive( showRaceRecord );
@@ -1290,7 +1290,7 @@ public partial class FrontEndGUI : MonoBehaviour {
 
         bool viewReplayPressed = WasPixelTextPressedWithMouseOrTouch( viewReplayPixelText ) || ( replayRowHighlighted && Input.GetKeyDown( KeyCode.Return ) );
         bool viewDemoPressed = WasPixelTextPressedWithMouseOrTouch( viewDemoPixelText );
-        for( int playerIndex = 0 ; playerIndex < 4 ; playerIndex++ ) {
+        for( int playerIndex = 0 ; playerIndex < GameData.maxPlayers ; playerIndex++ ) {
             if( GameData.players[ playerIndex ].inputType > InputManager.InputType.Keyboard ) {
                 viewReplayPressed |= replayRowHighlighted && ( inputManager.GetButtonDown( InputManager.Button.A, (Player.Index)playerIndex ) || inputManager.GetButtonDown( InputManager.Button.Start, (Player.Index)playerIndex ) );
                 viewReplayPressed |= replayIsAvailable && inputManager.GetButtonDown( InputManager.Button.X, (Player.Index)playerIndex );
